@@ -32,7 +32,7 @@ public static class Program
 
     // Splits a line into its command and arguments; paths hold spaces, so numbers and words
     // are taken from the end.
-    static void Run(string line)
+    public static void Run(string line)
     {
         string[] w = line.Split(' ');
         string cmd = w[0], rest = line.Substring(cmd.Length).Trim();

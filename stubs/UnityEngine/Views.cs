@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using UnityEngine.Events;
@@ -41,7 +42,8 @@ namespace UnityEngine
             if (e.TryGetProperty("components", out JsonElement comps))
                 foreach (JsonElement c in comps.EnumerateArray())
                 {
-                    Type type = TypeNamed(c.GetProperty("type").GetString());
+                    // The first "type" names the class; a later one sets a script's own "type" field.
+                    Type type = TypeNamed(c.EnumerateObject().First(p => p.Name == "type").Value.GetString());
                     Component comp;
                     if (type == typeof(RectTransform)) comp = go.transform.ToRect();
                     else
@@ -80,9 +82,10 @@ namespace UnityEngine
 
         static void SetMembers(object target, JsonElement e, List<GameObject> roots)
         {
+            bool classNamed = target is Component;
             foreach (JsonProperty p in e.EnumerateObject())
             {
-                if (p.Name == "type") continue;
+                if (p.Name == "type" && classNamed) { classNamed = false; continue; }
                 FieldInfo f = null;
                 for (Type t = target.GetType(); t != null && f == null; t = t.BaseType) f = t.GetField(p.Name, All | BindingFlags.DeclaredOnly);
                 if (f != null) { f.SetValue(target, Value(p.Value, f.FieldType, roots)); continue; }

@@ -1,0 +1,41 @@
+// Each test starts from an empty world with its own saved data, and plays through the host's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public abstract class GameTest : IDisposable
+{
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        Engine.Reset();
+        Engine.scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+        Console.SetOut(output);
+    }
+
+    public void Dispose() { Console.SetOut(console); }
+
+    protected void Start(string scene = "MainMenu")
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+        Engine.Frame();
+    }
+
+    protected void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
+
+    // What the host printed since the last call.
+    protected string Printed()
+    {
+        string text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+
+    protected static GameObject Find(string path) { return GameObject.Find(path); }
+    protected static T Get<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+}
