@@ -18,13 +18,14 @@ public class Main
         {
             try
             {
-                // The lookup throws when no MainMenu exists; that is logged and the method returns
-                // false.
+                // The lookup throws when no MainMenu exists, as in a level; that is logged and the
+                // level's own "Canvas" holds the windows.
                 canvas = GameObject.FindObjectOfType<MainMenu>().canv;
             }
             catch
             {
                 Debug.Log("no canvas");
+                canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
             }
         }
 
@@ -240,7 +241,7 @@ public static class TextExtensions
     /// format must hold an '@' that marks where the number goes, e.g. "x@ coins"; without it fo[1]
     /// throws.
     /// </summary>
-    public static void changeTextToInt(this Text text, int startValue, int endValue, float waitFor, float startAfter, string format)
+    public static void changeTextToInt(this Text text, int startValue, int endValue, float waitFor = 1f, float startAfter = 0f, string format = "@")
     {
         string[] fo = format.Split('@');
         text.text = fo[0] + startValue + fo[1];
@@ -393,5 +394,6 @@ public class console
                 conv[i] = values[i].ToString();
             }
         }
+        Debug.Log(string.Join(" ", conv));
     }
 }
