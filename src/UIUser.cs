@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// The menu's character
+public class UIUser : MonoBehaviour
+{
+    public void play()
+    {
+        GetComponent<Animator>().Play(0);
+    }
+}
