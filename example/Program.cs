@@ -95,15 +95,33 @@ public static class Program
         for (int i = rest.IndexOf(' '); i > 0; i = rest.IndexOf(' ', i + 1))
         {
             string a = rest.Substring(0, i), b = rest.Substring(i + 1);
-            if (GameObject.Find(a) != null && GameObject.Find(b) != null) return new[] { a, b };
+            if (Resolve(a) != null && Resolve(b) != null) return new[] { a, b };
         }
         throw new ArgumentException("no two objects in: " + rest);
     }
 
     static GameObject Need(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Resolve(path);
         if (go == null) throw new ArgumentException("no object " + path);
+        return go;
+    }
+
+    // GameObject.Find, where a name below the root may end in #N: the Nth child of that name.
+    static GameObject Resolve(string path)
+    {
+        if (!path.Contains("#")) return GameObject.Find(path);
+        string[] parts = path.Split('/');
+        GameObject go = GameObject.Find(parts[0]);
+        for (int i = 1; i < parts.Length && go != null; i++)
+        {
+            string[] name = parts[i].Split('#');
+            int n = name.Length > 1 ? int.Parse(name[1]) : 1;
+            Transform next = null;
+            foreach (Transform c in go.transform)
+                if (c.name == name[0] && --n == 0) { next = c; break; }
+            go = next != null ? next.gameObject : null;
+        }
         return go;
     }
 
