@@ -168,7 +168,10 @@ public static class Program
                 case Button b: sb.Append(b.interactable ? " [button]" : " [button off]"); break;
                 case Slider s: sb.Append(" [slider " + s.value.ToString(CultureInfo.InvariantCulture) + "]"); break;
                 case Image i: sb.Append(" image=" + (i.sprite != null ? i.sprite.name : "none") + Tint(i.color) + (i.enabled ? "" : " (hidden)")); break;
-                case SpriteRenderer r: sb.Append(" sprite=" + (r.sprite != null ? r.sprite.name : "none") + (r.flipX ? " flipX" : "") + Tint(r.color)); break;
+                case SpriteRenderer r:
+                    sb.Append(" sprite=" + (r.sprite != null ? r.sprite.name : "none") + (r.flipX ? " flipX" : "") + Tint(r.color));
+                    if (r.material.mainTextureOffset != Vector2.zero) sb.Append(" texture offset=" + r.material.mainTextureOffset);
+                    break;
                 case Animator a: if (a.played.Count > 0) sb.Append(" anim=" + string.Join(",", a.played.Skip(Math.Max(0, a.played.Count - 4)))); break;
                 case AudioSource s: if (s.isPlaying) sb.Append(" playing=" + s.clip.name + " vol=" + s.volume.ToString("0.##", CultureInfo.InvariantCulture)); break;
                 case Rigidbody2D rb: if (rb.velocity != Vector2.zero) sb.Append(" vel=" + rb.velocity); break;
@@ -178,7 +181,9 @@ public static class Program
         }
         if (!(t is RectTransform)) sb.Append(" at " + t.position);
         else if (t is RectTransform rt && (rt.offsetMin != Vector2.zero || rt.offsetMax != Vector2.zero)) sb.Append(" offsets " + rt.offsetMin + " " + rt.offsetMax);
-        if (t.rotation.eulerAngles.z > 0.01f) sb.Append(" rot=" + t.rotation.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture));
+        if (t.localScale != Vector3.one) sb.Append(" scale=" + t.localScale);
+        double rot = Math.Round(t.rotation.eulerAngles.z, 1) % 360;
+        if (rot != 0) sb.Append(" rot=" + rot.ToString(CultureInfo.InvariantCulture));
         Console.WriteLine(sb.ToString());
         foreach (Transform child in t) Print(child, depth + 1);
     }
