@@ -87,16 +87,19 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
+        [SerializeField] Vector2 min, max;
+
+        // Edges and position are one state: moving an edge moves the rect's centre by half as much.
+        public Vector2 offsetMin { get { return min; } set { local += (Vector3)((value - min) / 2); min = value; } }
+        public Vector2 offsetMax { get { return max; } set { local += (Vector3)((value - max) / 2); max = value; } }
 
         public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
 
         // Moving a rect moves both of its edges.
         internal override void Moved(Vector3 delta)
         {
-            offsetMin += (Vector2)delta;
-            offsetMax += (Vector2)delta;
+            min += (Vector2)delta;
+            max += (Vector2)delta;
         }
     }
 
