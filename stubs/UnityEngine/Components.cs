@@ -54,7 +54,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer) { played.Add("Play"); }
     }
 
-    // Plays for the clip's length in real time, or until stopped while it loops.
+    // Plays for the clip's length in real time, or for ever while it loops.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -65,7 +65,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing && clip != null && (loop || Time.unscaledTime - startedAt < clip.length); } }
         public void Play() { playing = true; startedAt = Time.unscaledTime; }
-        public void Stop() { playing = false; }
     }
 
     // Emits from its first frame in the scene for duration seconds of game time.

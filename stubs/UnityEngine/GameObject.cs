@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Engine.roots.Add(this); }
         internal GameObject(string name, bool asset)
         {

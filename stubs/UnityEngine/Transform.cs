@@ -15,7 +15,6 @@ namespace UnityEngine
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
         public Vector3 localPosition
@@ -32,7 +31,6 @@ namespace UnityEngine
         internal virtual void Moved(Vector3 delta) { }
 
         public void Translate(float x, float y, float z) { localPosition = local + new Vector3(x, y, z); }
-        public void Translate(Vector3 translation) { localPosition = local + translation; }
         public void Rotate(float x, float y, float z) { rotation = rotation * Quaternion.Euler(x, y, z); }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }

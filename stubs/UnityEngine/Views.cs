@@ -221,7 +221,7 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(All))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    if (!f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                         && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
