@@ -83,7 +83,8 @@ public static class Program
                 Console.WriteLine("commands: show [PATH], click PATH, press PATH, release PATH, drag PATH DX, slide PATH VALUE, key NAME [FRAMES], touch PATH PATH, part PATH PATH, velocity PATH X Y, move PATH X Y, send PATH MESSAGE, focus true|false, wait SECONDS");
                 return;
         }
-        Engine.Frame();
+        // a scene loaded in this frame starts in the next
+        if (Engine.Frame()) Engine.Frame();
     }
 
     static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

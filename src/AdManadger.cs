@@ -51,7 +51,7 @@ public class AdManadger : MonoBehaviour {
 			Debug.LogWarning(rewardGiven);
 
 			// reward can be obtained once per 10 seconds, to prevent spam
-			if(Time.unscaledTime - lastAdTime > 10 && rewardGiven == AdRewards.CurrentAction.needToClaim){
+			if(Time.unscaledTime - lastAdTime < 10 && rewardGiven == AdRewards.CurrentAction.needToClaim){
 				HintManager.createHint("You need to wait!");
 				return false;
 			}

@@ -42,7 +42,7 @@ public class DataManager : MonoBehaviour {
 				string[] d = par[i].Split(("?").ToCharArray());
 				
 				if(d[0] == param){ //if param already exists
-					if(type == SaveTypes.replace){
+					if(type == SaveTypes.replace || type == SaveTypes.replacei){
 						d[1] = data;
 						par[i] = d[0]+"?"+d[1];
 					}else if(type == SaveTypes.add){

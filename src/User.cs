@@ -33,7 +33,7 @@ public class User : MonoBehaviour
         health = 1 + b.health;
         bullets = b.bullets;
         jumpHeight = b.jump;
-        speed = baseSpeed * (1 + b.speed);
+        speed = baseSpeed * (1 + b.speed / 100);
         moneyMultiplier = b.money / 100;
         parachuteType = b.parachute;
         parachute.setType(parachuteType);

@@ -13,12 +13,12 @@ public class DataTests : GameTest
         data.saveData("levels", "lvl2", "b", SaveTypes.ifnoadd);
         data.saveData("levels", "lvl2", "c", SaveTypes.ifnoadd);
         data.saveData("levels", "lvl1", "5", SaveTypes.replace);
-        data.saveData("levels", "other", "x", SaveTypes.replacei);
+        data.saveData("levels", "lvl1", "7", SaveTypes.replacei);
 
-        Assert.Equal("5", data.readData("levels", "lvl1", ReadTypes.def));
+        Assert.Equal("7", data.readData("levels", "lvl1", ReadTypes.def));
         Assert.Equal("a;b;c", data.readData("levels", "lvl2", ReadTypes.def));
-        Assert.Equal("5|a;b;c", data.readData("levels", "lvl", ReadTypes.startsWith));
-        Assert.Equal("lvl1?5\nlvl2?a;b;c\nother?x", data.readData("levels", "", ReadTypes.def));
+        Assert.Equal("7|a;b;c", data.readData("levels", "lvl", ReadTypes.startsWith));
+        Assert.Equal("lvl1?7\nlvl2?a;b;c", data.readData("levels", "", ReadTypes.def));
         Assert.Equal("", data.readData("missing", "lvl1", ReadTypes.def));
     }
 }

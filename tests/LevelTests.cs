@@ -58,7 +58,7 @@ public class LevelTests : GameTest
         Assert.Equal("4", Txt(Bar + "bullets/Text"));
         Assert.False(Find("user/enemyDetector/arrow").activeSelf); // no detector bought
         Run("key right", "key space");
-        Assert.Equal(6f, Vel().x, 4);
+        Assert.Equal(5.01f, Vel().x, 4); // speed level 20 is +0.2 %
         Assert.Equal(8f, Vel().y);
         // parachute 2 opens below -5
         Run("velocity user 0 -5.5");
@@ -253,8 +253,11 @@ public class LevelTests : GameTest
         Assert.True(X("platform2") > 19.5f);
         Assert.Null(Find("enemyDie(Clone)"));
 
-        Run("touch Erock1 user");
+        Run("touch user Erock1");
         Assert.Contains("aboutToFall", Played("Erock1"));
+        Assert.DoesNotContain("aboutToFall", Played("Erock2"));
+        Run("touch Erock1 Erock2"); // a rock set off sets off a returned rock it touches
+        Assert.Contains("aboutToFall", Played("Erock2"));
         Run("wait 1.6");
         Assert.False(Get<TargetJoint2D>("Erock1").enabled);
         Run("wait 5");

@@ -289,6 +289,11 @@ public class MenuTests : GameTest
         // focus true: AdManadger keeps its paused state across tests
         Run("focus true", "click " + M + "btn_profile", "click " + P + "ad/btn_ad");
         Assert.Equal(10, PlayerPrefs.GetInt("money"));
+        // a second tap while the reward waits runs no ad
+        Run("click " + P + "ad/btn_ad");
+        Assert.Equal("You need to wait!", TextOf("HintManager/hints/Hint(Clone)/Text"));
+        Run("click HintManager/hints/Hint(Clone)/btn_close");
+        Assert.Null(Find("HintManager/hints/Hint(Clone)"));
         Run("wait 1.5");
         Assert.Equal(60, PlayerPrefs.GetInt("money"));
         string shown = TextOf(P + "valute/Text");
