@@ -128,7 +128,7 @@ public static class Program
 
     static PointerEventData Pointer(float x)
     {
-        var data = new PointerEventData(null) { position = new Vector2(x, 0) };
+        var data = new PointerEventData(null);
         data.pointerCurrentRaycast.screenPosition = new Vector2(x, 0);
         return data;
     }

@@ -20,10 +20,6 @@ public class SoundManager : MonoBehaviour
     public void playSound(int id, bool loop = false, int max = 1)
     {
         AudioClip clip = clips[id];
-        if (clip == null)
-        {
-            return;
-        }
         SoundConfig.SoundType type = SoundConfig.type(id);
         int count;
         playing.TryGetValue(clip.name, out count);
@@ -64,7 +60,7 @@ public class SoundManager : MonoBehaviour
     public void OnSoundDestroy(string clipName)
     {
         int count;
-        if (playing.TryGetValue(clipName, out count) && count > 0)
+        if (playing.TryGetValue(clipName, out count))
         {
             playing[clipName] = count - 1;
         }

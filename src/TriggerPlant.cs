@@ -7,17 +7,7 @@ public class TriggerPlant : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        touched(collision.gameObject);
-    }
-
-    void OnCollisionEnter2D(Collision2D collision)
-    {
-        touched(collision.gameObject);
-    }
-
-    void touched(GameObject other)
-    {
-        if (activated || !other.GetComponent<User>())
+        if (activated || !collision.GetComponent<User>())
         {
             return;
         }

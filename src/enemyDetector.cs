@@ -19,16 +19,13 @@ public class enemyDetector : MonoBehaviour
         Vector3 from = transform.parent.position;
         Enemy nearest = null;
         float best = range;
-        if (range > 0)
+        foreach (Enemy e in FindObjectsOfType<Enemy>())
         {
-            foreach (Enemy e in FindObjectsOfType<Enemy>())
+            float d = Vector2.Distance(from, e.transform.position);
+            if (d <= best && !died.Contains(e.gameObject))
             {
-                float d = Vector2.Distance(from, e.transform.position);
-                if (d <= best && !died.Contains(e.gameObject))
-                {
-                    best = d;
-                    nearest = e;
-                }
+                best = d;
+                nearest = e;
             }
         }
 

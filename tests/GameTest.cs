@@ -1,5 +1,6 @@
 // Each test starts from an empty world with its own saved data, and plays through the host's commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -38,4 +39,13 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string path) { return GameObject.Find(path); }
     protected static T Get<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+
+    // The clips of the owner's sound objects that are playing.
+    protected static List<string> Playing(GameObject owner)
+    {
+        var names = new List<string>();
+        foreach (Transform t in owner.transform)
+            if (t.GetComponent<AudioSource>().isPlaying) names.Add(t.GetComponent<AudioSource>().clip.name);
+        return names;
+    }
 }

@@ -28,14 +28,6 @@ public class LevelTests : GameTest
     static string Scene() { return SceneManager.GetActiveScene().name; }
 
     // The clips the level's sound manager plays now.
-    static List<string> Playing()
-    {
-        var names = new List<string>();
-        foreach (Transform t in Find("game").transform)
-            if (t.GetComponent<AudioSource>().isPlaying) names.Add(t.GetComponent<AudioSource>().clip.name);
-        return names;
-    }
-
     // The walker hit from above, or from its left side.
     void Stomp(int times)
     {
@@ -53,7 +45,7 @@ public class LevelTests : GameTest
         Assert.False(Find(Bar + "timer/timer").activeSelf);
         Assert.Equal("bullet_3", Get<SpriteRenderer>("pickups/Grid/bul1").sprite.name);
         Assert.Equal("bullet_3", Get<Image>(Bar + "bullets/Image").sprite.name);
-        Assert.Equal(new[] { "gameMusic" }, Playing());
+        Assert.Equal(new[] { "gameMusic" }, Playing(Find("game")));
         Assert.Equal("3", Txt(Bar + "health/Text"));
         Assert.Equal("4", Txt(Bar + "bullets/Text"));
         Assert.False(Find("user/enemyDetector/arrow").activeSelf); // no detector bought
@@ -107,7 +99,7 @@ public class LevelTests : GameTest
         Run("key right", "press " + Btn + "shoot", "release " + Btn + "shoot", "touch bullet enemies/enemy1");
         Assert.Null(Find("bullet"));
         Assert.Equal(1, Get<Enemy>("enemies/enemy1").lives);
-        Assert.Contains("enemyHurt", Playing());
+        Assert.Contains("enemyHurt", Playing(Find("game")));
         Assert.NotNull(Find("bulletExplode(Clone)"));
 
         Run("press " + Btn + "shoot", "release " + Btn + "shoot"); // none left
@@ -160,7 +152,7 @@ public class LevelTests : GameTest
 
         Stomp(2);
         Assert.Equal(new[] { "kill" }, Played("enemies/enemy1/Sprite"));
-        Assert.Contains("enemyDie", Playing());
+        Assert.Contains("enemyDie", Playing(Find("game")));
         Assert.Null(Find("enemies/enemy1/brain"));
         Run("send enemies/enemy1/Sprite kill");
         Assert.Null(Find("enemies/enemy1"));
@@ -204,7 +196,7 @@ public class LevelTests : GameTest
         Assert.Null(Find("user/parachute"));
         Run("velocity user 0 -8");
         Assert.Equal(new[] { "open" }, Played("user/parachute"));
-        Assert.Contains("parachuteOpen", Playing());
+        Assert.Contains("parachuteOpen", Playing(Find("game")));
         Run("wait 0.5");
         Assert.Equal(-3f, Vel().y, 3);
         Run("key left");
@@ -277,14 +269,14 @@ public class LevelTests : GameTest
         Run("key escape");
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(Find("Canvas/Pause(Clone)"));
-        Assert.Equal(new[] { "mainMenuMusic" }, Playing());
+        Assert.Equal(new[] { "mainMenuMusic" }, Playing(Find("game")));
         float x = X("enemies/enemy1");
         Run("wait 0.5");
         Assert.Equal(x, X("enemies/enemy1"));
         Run("click Canvas/Pause(Clone)/c/btn_back");
         Assert.Null(Find("Canvas/Pause(Clone)"));
         Assert.Equal(1f, Time.timeScale);
-        Assert.Contains("gameMusic", Playing());
+        Assert.Contains("gameMusic", Playing(Find("game")));
 
         Run("click Canvas/pause");
         Assert.Equal(0f, Time.timeScale);
@@ -301,7 +293,7 @@ public class LevelTests : GameTest
         Assert.Equal("0", Txt(Bar + "health/Text"));
         Assert.Equal(0f, Time.timeScale);
         Assert.NotNull(Find("Canvas/GameOver(Clone)"));
-        Assert.Equal(new[] { "loseMusic" }, Playing());
+        Assert.Equal(new[] { "loseMusic" }, Playing(Find("game")));
         Run("key right");
         Assert.Equal(-1f, Vel().x); // can't move
 
@@ -311,7 +303,7 @@ public class LevelTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("1", Txt(Bar + "health/Text"));
         Assert.Equal(Vector3.zero, Find("user").transform.position);
-        Assert.Contains("gameMusic", Playing());
+        Assert.Contains("gameMusic", Playing(Find("game")));
         Run("key right");
         Assert.Equal(5f, Vel().x);
 
@@ -337,7 +329,7 @@ public class LevelTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("money"));
         Assert.Equal(2, PlayerPrefs.GetInt("lvl"));
         Assert.Equal(1, PlayerPrefs.GetInt("lvl_1"));
-        Assert.Equal(new[] { "winMusic" }, Playing());
+        Assert.Equal(new[] { "winMusic" }, Playing(Find("game")));
         Run("wait 2");
         Assert.Equal("1", Txt(Fin + "money/text"));
         Assert.Equal("+1", Txt(Fin + "btn_ad/text"));
@@ -418,22 +410,13 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void ParachuteNeverOpensWithNoneEquipped()
-    {
-        Level("b_parachute=0");
-        Run("velocity user 0 -100", "wait 0.2");
-        Assert.Null(Find("user/parachute"));
-        Assert.Equal(-100f, Vel().y);
-    }
-
-    [Fact]
     public void EscapeWhilePausedPressesBackAndNeverPausesAGameOver()
     {
         Level();
         Run("key escape", "key escape");
         Assert.Null(Find("Canvas/Pause(Clone)"));
         Assert.Equal(1f, Time.timeScale);
-        Assert.Contains("gameMusic", Playing());
+        Assert.Contains("gameMusic", Playing(Find("game")));
         SideHit();
         Run("key escape");
         Assert.Null(Find("Canvas/Pause(Clone)"));

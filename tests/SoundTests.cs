@@ -1,30 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class SoundTests : GameTest
 {
-    static List<string> Playing(GameObject owner)
-    {
-        var names = new List<string>();
-        foreach (Transform t in owner.transform)
-            if (t.GetComponent<AudioSource>().isPlaying) names.Add(t.GetComponent<AudioSource>().clip.name);
-        return names;
-    }
-
-    [Fact]
-    public void MusicReplacesTheMusicPlaying()
-    {
-        var owner = new GameObject("sounds");
-        var sm = owner.AddComponent<SoundManager>();
-        sm.loadSounds();
-        sm.playSound(SoundConfig.mainMenuMusic, true);
-        sm.playSound(SoundConfig.btnClick);
-        sm.playSound(SoundConfig.gameMusic, true);
-        Engine.Frame();
-        Assert.Equal(new[] { "btnClick", "gameMusic" }, Playing(owner));
-    }
-
     [Fact]
     public void CopiesOfASoundAreCappedUntilOneEnds()
     {

@@ -6,12 +6,10 @@ namespace com.apptutti.sdk
     public class IInitListener
     {
         public readonly Action<UserInfo> onSuccess;
-        public readonly Action<string> onFail;
 
         public IInitListener(Action<UserInfo> onSuccess, Action<string> onFail)
         {
             this.onSuccess = onSuccess;
-            this.onFail = onFail;
         }
     }
 

@@ -17,7 +17,7 @@ namespace Assets.SimpleLocalization
         {
             read();
             string saved = PlayerPrefs.GetString("language");
-            Language = saved != null && dictionary.ContainsKey(saved) ? saved : "EN";
+            Language = dictionary.ContainsKey(saved) ? saved : "EN";
         }
 
         // the current language's text, else the EN text, else the key itself
@@ -27,7 +27,7 @@ namespace Assets.SimpleLocalization
             string text = find(Language, key) ?? find("EN", key);
             if (text == null)
                 return key;
-            return args != null && args.Length > 0 ? string.Format(text, args) : text;
+            return args.Length > 0 ? string.Format(text, args) : text;
         }
 
         private static string find(string language, string key)
@@ -44,25 +44,19 @@ namespace Assets.SimpleLocalization
                 return;
             dictionary = new Dictionary<string, Dictionary<string, string>>();
             TextAsset asset = Resources.Load<TextAsset>("Localization/Localization");
-            if (asset == null)
-                return;
             List<List<string>> rows = parse(asset.text);
-            if (rows.Count == 0)
-                return;
             List<string> codes = rows[0];
             for (int c = 1; c < codes.Count; c++)
                 dictionary[codes[c]] = new Dictionary<string, string>();
             for (int r = 1; r < rows.Count; r++)
             {
                 List<string> row = rows[r];
-                if (row[0] == "")
-                    continue;
                 for (int c = 1; c < codes.Count && c < row.Count; c++)
                     dictionary[codes[c]][row[0]] = row[c];
             }
         }
 
-        // CSV rows; a quoted field may hold commas, line breaks and doubled quotes
+        // CSV rows; a quoted field may hold commas and line breaks
         private static List<List<string>> parse(string csv)
         {
             var rows = new List<List<string>>();
@@ -76,8 +70,6 @@ namespace Assets.SimpleLocalization
                 {
                     if (ch != '"')
                         field.Append(ch);
-                    else if (i + 1 < csv.Length && csv[i + 1] == '"')
-                        field.Append(csv[++i]);
                     else
                         quoted = false;
                 }

@@ -15,9 +15,8 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         Material shared;
-        public Material material { get { return shared ?? (shared = new Material()); } set { shared = value; } }
+        public Material material { get { return shared ?? (shared = new Material()); } }
     }
 
     public class SpriteRenderer : Renderer
@@ -33,13 +32,13 @@ namespace UnityEngine
                 Vector3 size = sprite == null ? Vector3.zero : sprite.bounds.size;
                 for (Transform t = transform; t != null; t = t.parent)
                     size = new Vector3(size.x * Mathf.Abs(t.localScale.x), size.y * Mathf.Abs(t.localScale.y), 0);
-                return new Bounds(transform.position, size);
+                return new Bounds(size);
             }
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+    public enum AnimatorUpdateMode { UnscaledTime }
+    public enum AnimatorCullingMode { CullCompletely }
 
     // Records what the scripts ask it to play; nothing animates.
     public class Animator : Behaviour
@@ -91,8 +90,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public class TargetJoint2D : Behaviour { public Vector2 target; }

@@ -8,15 +8,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // A call wired in a view: a method on the target object's components, with a fixed argument or none.
+    // A call wired in a view: a method on the target object's components, with an object argument or none.
     public class PersistentCall
     {
         public Object target;
         public string method;
-        public object arg;
         public Object argObject;
 
-        internal void Invoke(object eventArg)
+        internal void Invoke()
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
@@ -27,7 +26,7 @@ namespace UnityEngine.Events
                 {
                     ParameterInfo[] ps = m.GetParameters();
                     if (m.Name != method || ps.Length > 1) continue;
-                    object[] args = ps.Length == 0 ? null : new[] { Argument(ps[0].ParameterType, eventArg) };
+                    object[] args = ps.Length == 0 ? null : new[] { Argument(ps[0].ParameterType) };
                     try { m.Invoke(receiver, args); }
                     catch (TargetInvocationException e) { Engine.Report(e.InnerException); }
                     return;
@@ -36,16 +35,11 @@ namespace UnityEngine.Events
             Debug.LogError("no method " + method + " on " + go.name);
         }
 
-        object Argument(Type type, object eventArg)
+        object Argument(Type type)
         {
-            if (argObject != null)
-            {
-                var go = argObject as GameObject;
-                if (go == null || type.IsInstanceOfType(go)) return argObject;
-                return go.GetComponent(type);
-            }
-            if (arg == null) return eventArg;
-            return type.IsEnum ? Enum.Parse(type, arg.ToString()) : Convert.ChangeType(arg, type);
+            var go = argObject as GameObject;
+            if (go == null || type.IsInstanceOfType(go)) return argObject;
+            return go.GetComponent(type);
         }
     }
 
@@ -60,7 +54,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void Invoke()
         {
-            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke(null);
+            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke();
             foreach (UnityAction call in listeners.ToArray()) call();
         }
     }
@@ -71,7 +65,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void Invoke(T0 arg0)
         {
-            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke(arg0);
+            foreach (PersistentCall call in persistentCalls.ToArray()) call.Invoke();
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
         }
     }

@@ -94,7 +94,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             string[] parts = name.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 0) return null;
             foreach (GameObject root in Engine.roots.ToArray())
             {
                 if (root.name != parts[0] || !root.activeSelf || root.destroyed) continue;

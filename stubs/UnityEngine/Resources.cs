@@ -26,11 +26,7 @@ namespace UnityEngine
             else if (type == typeof(Sprite) && File.Exists(file + ".png")) asset = Sprite.FromPng(File.ReadAllBytes(file + ".png"));
             else if (type == typeof(AudioClip) && File.Exists(file + ".wav")) asset = AudioClip.FromWav(File.ReadAllBytes(file + ".wav"));
             else if (type == typeof(RuntimeAnimatorController) && File.Exists(file + ".controller")) asset = new RuntimeAnimatorController();
-            else if (type == typeof(TextAsset))
-            {
-                string text = File.Exists(file + ".csv") ? file + ".csv" : File.Exists(file + ".txt") ? file + ".txt" : null;
-                if (text != null) asset = new TextAsset { text = File.ReadAllText(text) };
-            }
+            else if (type == typeof(TextAsset) && File.Exists(file + ".csv")) asset = new TextAsset { text = File.ReadAllText(file + ".csv") };
             if (asset == null) return null;
             asset.name = name;
             cache[key] = asset;
@@ -42,7 +38,7 @@ namespace UnityEngine
     {
         public float pixelsPerUnit = 100;
         public Rect rect;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
+        public Bounds bounds { get { return new Bounds(new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
 
         // Width and height are the big-endian numbers of the PNG header.
         internal static Sprite FromPng(byte[] png)
@@ -89,7 +85,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void DeleteAll() { Load(); values.Clear(); Save(); }
 
         static void Set(string key, object value) { Load(); values[key] = value; Save(); }
 

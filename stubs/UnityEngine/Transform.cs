@@ -12,10 +12,9 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
         public Vector3 localPosition
         {
@@ -55,7 +54,6 @@ namespace UnityEngine
             Transform current = this;
             foreach (string part in path.Split('/'))
             {
-                if (part == "") continue;
                 Transform next = null;
                 foreach (Transform child in current.children)
                     if (child.name == part) { next = child; break; }

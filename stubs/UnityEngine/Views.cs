@@ -38,7 +38,6 @@ namespace UnityEngine
             if (e.TryGetProperty("layer", out JsonElement layer)) go.layer = layer.GetInt32();
             if (e.TryGetProperty("position", out JsonElement pos)) go.transform.local = (Vector3)Value(pos, typeof(Vector3), null);
             if (e.TryGetProperty("scale", out JsonElement scale)) go.transform.localScale = (Vector3)Value(scale, typeof(Vector3), null);
-            if (e.TryGetProperty("rotation", out JsonElement rot)) go.transform.rotation = Quaternion.Euler(0, 0, rot.GetSingle());
             if (e.TryGetProperty("components", out JsonElement comps))
                 foreach (JsonElement c in comps.EnumerateArray())
                 {
@@ -57,7 +56,6 @@ namespace UnityEngine
                 }
             if (e.TryGetProperty("children", out JsonElement children))
                 foreach (JsonElement c in children.EnumerateArray()) Build(c, asset, go.transform, fields);
-            if (e.TryGetProperty("active", out JsonElement active) && !active.GetBoolean()) go.SetActive(false);
             return go;
         }
 
@@ -88,10 +86,8 @@ namespace UnityEngine
                 if (p.Name == "type" && classNamed) { classNamed = false; continue; }
                 FieldInfo f = null;
                 for (Type t = target.GetType(); t != null && f == null; t = t.BaseType) f = t.GetField(p.Name, All | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, Value(p.Value, f.FieldType, roots)); continue; }
-                PropertyInfo prop = target.GetType().GetProperty(p.Name, All);
-                if (prop == null) throw new InvalidDataException("no field " + p.Name + " on " + target.GetType().Name);
-                prop.SetValue(target, Value(p.Value, prop.PropertyType, roots));
+                if (f == null) throw new InvalidDataException("no field " + p.Name + " on " + target.GetType().Name);
+                f.SetValue(target, Value(p.Value, f.FieldType, roots));
             }
         }
 
@@ -119,11 +115,7 @@ namespace UnityEngine
                 foreach (JsonElement c in v.EnumerateArray())
                 {
                     var call = new PersistentCall { target = Reference(c.GetProperty("target").GetString(), typeof(GameObject), roots), method = c.GetProperty("method").GetString() };
-                    if (c.TryGetProperty("arg", out JsonElement arg))
-                    {
-                        if (arg.ValueKind == JsonValueKind.String) call.argObject = Find(arg.GetString(), roots);
-                        if (call.argObject == null) call.arg = Primitive(arg);
-                    }
+                    if (c.TryGetProperty("arg", out JsonElement arg)) call.argObject = Find(arg.GetString(), roots);
                     ev.persistentCalls.Add(call);
                 }
                 return ev;
@@ -234,7 +226,7 @@ namespace UnityEngine
             {
                 var copy = (UnityEventBase)Activator.CreateInstance(ev.GetType());
                 foreach (PersistentCall c in ev.persistentCalls)
-                    copy.persistentCalls.Add(new PersistentCall { target = (Object)CopyValue(c.target, map), method = c.method, arg = c.arg, argObject = (Object)CopyValue(c.argObject, map) });
+                    copy.persistentCalls.Add(new PersistentCall { target = (Object)CopyValue(c.target, map), method = c.method, argObject = (Object)CopyValue(c.argObject, map) });
                 return copy;
             }
             if (v is Array a)
