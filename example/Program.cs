@@ -1,7 +1,6 @@
 // The host: does the engine's part (scenes folder, first scene, one frame after each command) and
 // turns typed commands into what a player's taps, keys and the physics would do.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -15,10 +14,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Engine.scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
-        SceneManager.LoadScene(args.Length > 0 ? args[0] : "MainMenu");
-        Engine.Frame();
-        Engine.Frame();
+        Start(args.Length > 0 ? args[0] : "MainMenu");
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
@@ -28,6 +24,15 @@ public static class Program
             catch (Exception e) { Console.WriteLine("! " + e.Message); }
         }
         if (Engine.quit) Console.WriteLine("(the game quit)");
+    }
+
+    // The first scene, loaded and started.
+    public static void Start(string scene)
+    {
+        Engine.scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+        Engine.Frame();
     }
 
     // Splits a line into its command and arguments; paths hold spaces, so numbers and words
@@ -144,16 +149,8 @@ public static class Program
 
     static void Show(string path)
     {
-        if (path == "") foreach (Transform t in Roots()) Print(t, 0);
+        if (path == "") foreach (GameObject root in Engine.roots.ToArray()) Print(root.transform, 0);
         else Print(Need(path).transform, 0);
-    }
-
-    static IEnumerable<Transform> Roots()
-    {
-        var seen = new List<Transform>();
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-            if (t.parent == null && !seen.Contains(t)) seen.Add(t);
-        return seen;
     }
 
     // One line an active object: what a player would see of it.

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 public abstract class GameTest : IDisposable
 {
@@ -14,18 +13,12 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
         Engine.Reset();
-        Engine.scenesFolder = Path.Combine(AppContext.BaseDirectory, "Scenes");
         Console.SetOut(output);
     }
 
     public void Dispose() { Console.SetOut(console); }
 
-    protected void Start(string scene = "MainMenu")
-    {
-        SceneManager.LoadScene(scene);
-        Engine.Frame();
-        Engine.Frame();
-    }
+    protected void Start(string scene = "MainMenu") { Program.Start(scene); }
 
     protected void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 

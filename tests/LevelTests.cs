@@ -27,7 +27,6 @@ public class LevelTests : GameTest
     static List<string> Played(string path) { return Get<Animator>(path).played; }
     static string Scene() { return SceneManager.GetActiveScene().name; }
 
-    // The clips the level's sound manager plays now.
     // The walker hit from above, or from its left side.
     void Stomp(int times)
     {

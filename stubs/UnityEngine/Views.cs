@@ -133,21 +133,9 @@ namespace UnityEngine
                 foreach (JsonElement x in v.EnumerateArray()) list.Add(Value(x, type.GetGenericArguments()[0], roots));
                 return list;
             }
-            if (type == typeof(object)) return Primitive(v);
             object obj = Activator.CreateInstance(type);
             SetMembers(obj, v, roots);
             return obj;
-        }
-
-        static object Primitive(JsonElement v)
-        {
-            switch (v.ValueKind)
-            {
-                case JsonValueKind.Number: return v.GetDouble();
-                case JsonValueKind.True: return true;
-                case JsonValueKind.False: return false;
-                default: return v.GetString();
-            }
         }
 
         // "@path" is an asset from Resources; any other string a path from a root of the same file.
