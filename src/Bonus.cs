@@ -40,7 +40,7 @@ public class Bonus : MonoBehaviour {
 				FindObjectOfType<SoundManager>().playSound(SoundConfig.collectHealth, false, -1);
 				// Speed has no flight: the timer is shown, the pickup is removed at once, and on
 				// expiry the bonus ends and the timer hides.
-				GameObject.Find("Canvas/top bar/timer/timer").SetActive(true);
+				GameObject.Find("Canvas/top bar/timer").transform.Find("timer").gameObject.SetActive(true);
 				GameObject.Find("Canvas/top bar/timer").GetComponent<TimerItem>().updateTime(ActiveTime, delegate() {
 					FindObjectOfType<User>().BonusEnd("speed");
 					GameObject.Find("Canvas/top bar/timer/timer").SetActive(false);

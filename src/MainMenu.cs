@@ -557,7 +557,8 @@ public class MainMenu : MonoBehaviour
         btncomp.onClick.AddListener(delegate () {
             btncomp.interactable = false;
             
-            PlayerPrefs.SetString("weps", PlayerPrefs.GetString("weps") + ";" + name);
+            if (System.Array.IndexOf(PlayerPrefs.GetString("weps").Split(';'), name) < 0)
+                PlayerPrefs.SetString("weps", PlayerPrefs.GetString("weps") + ";" + name);
             PlayerPrefs.Save();
 
             Destroy(GameObject.Find("Canvas/Profile(Clone)"));
@@ -650,7 +651,8 @@ public class MainMenu : MonoBehaviour
         btncomp.onClick.AddListener(delegate () {
             btncomp.interactable = false;
 
-            PlayerPrefs.SetString("parachutes", PlayerPrefs.GetString("parachutes") + ";" + name);
+            if (System.Array.IndexOf(PlayerPrefs.GetString("parachutes").Split(';'), name) < 0)
+                PlayerPrefs.SetString("parachutes", PlayerPrefs.GetString("parachutes") + ";" + name);
             PlayerPrefs.Save();
 
             Destroy(GameObject.Find("Canvas/Profile(Clone)"));
@@ -663,7 +665,9 @@ public class MainMenu : MonoBehaviour
 
     private void showLevels()
     {
-        // 1.0 makes the canvas scale by screen height while the level map is open.
+        // 1.0 makes the canvas scale by screen height while the level map is open; back restores
+        // the menu's value.
+        float menuMatch = canv.GetComponent<CanvasScaler>().matchWidthOrHeight;
         canv.GetComponent<CanvasScaler>().matchWidthOrHeight = 1.0f;
 
         int lutLvl = 1;
@@ -678,7 +682,7 @@ public class MainMenu : MonoBehaviour
             Destroy(go.gameObject);
             mainMenu();
             GetComponent<SoundManager>().playSound(SoundConfig.btnClick);
-            canv.GetComponent<CanvasScaler>().matchWidthOrHeight = 1.0f;
+            canv.GetComponent<CanvasScaler>().matchWidthOrHeight = menuMatch;
         });
 
 		GameObject currentLevel=null;

@@ -185,7 +185,7 @@ public class MovingPlatform : MonoBehaviour
 
 					
 					// Restores facing from the waypoint it was heading to before the drop.
-					if(positions[movingto].z == 1)
+					if(positions.Count > 0 && positions[movingto].z == 1)
 					{
 						this.sr.flipX = true;
 					}

@@ -73,8 +73,10 @@ public class MenuTests : GameTest
 
         Run("click " + Lv + "level9");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Get<CanvasScaler>("Canvas").matchWidthOrHeight);
         Run("click Canvas/Levels(Clone)/btn_back");
         Assert.Null(Find("Canvas/Levels(Clone)"));
+        Assert.Equal(0f, Get<CanvasScaler>("Canvas").matchWidthOrHeight);
 
         Run("click " + M + "btn_levels", "click " + Lv + "level2");
         Assert.Equal("level2", SceneManager.GetActiveScene().name);
