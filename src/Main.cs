@@ -68,11 +68,9 @@ public class Main
     {
         float Xoffset = ang2.x - ang1.x;
         float Yoffset = ang2.y - ang1.y;
-        float angle;
         // Angle measured clockwise from up (+y) instead of from +x, so sin gives the x part and
         // cos the y part.
-        angle = -Mathf.Atan2(Yoffset, Xoffset) + 1.5707964f;
-        return angle;
+        return -Mathf.Atan2(Yoffset, Xoffset) + Mathf.PI / 2;
     }
 
     /// <summary>
@@ -276,7 +274,7 @@ public static class TextExtensions
                 anim.SetTrigger("pop");
             }
             float p = (Time.time - runTime) / waitFor;
-            float dance = (float)cvalue + (float)(endValue - cvalue) * p;
+            float dance = cvalue + (endValue - cvalue) * p;
 
             if (p >= 1)
             {

@@ -96,7 +96,7 @@ public class MainMenu : MonoBehaviour
 
     private void mainMenu()
     {
-        Image background = (Image)canv.transform.Find("Background").GetComponent<Image>();
+        Image background = canv.transform.Find("Background").GetComponent<Image>();
 
         GameObject prefab = Resources.Load<GameObject>("Prefabs/MainMenu");
         GameObject go = Instantiate(prefab, canv.transform, false);
@@ -304,7 +304,7 @@ public class MainMenu : MonoBehaviour
 
         Transform dialog = fullDialog.transform.GetChild(0);
 
-        Image bonus = (Image)dialog.transform.Find("bonus").GetComponent<Image>();
+        Image bonus = dialog.transform.Find("bonus").GetComponent<Image>();
         bonus.sprite = Resources.Load<Sprite>("images/"+sprite);
         bonus.SetNativeSize();
 
@@ -322,10 +322,6 @@ public class MainMenu : MonoBehaviour
         string next_val = Config.getBonusAbility(type, bonus_lvl + 1);
 
         float doval = 0.0f;
-
-        string masterstr = "";
-        
-        string doText = "";
 
         if (next_val != "Max")
         {
@@ -428,7 +424,7 @@ public class MainMenu : MonoBehaviour
         btn_buy.GetChild(0).GetComponent<Text>().text = Config.getBonusCost(type, bonus_lvl) != "0"? Config.getBonusCost(type, bonus_lvl):"Max level";
         // Destroy takes effect at the end of the frame, so text_do can still be found here on the
         // max-level path.
-        dialog.transform.Find("text_do").GetComponent<Text>().text = doText == "" ? "+ " + doval.ToString("0.##") +masterstr : doText;
+        dialog.transform.Find("text_do").GetComponent<Text>().text = "+ " + doval.ToString("0.##");
         // Listeners run in the order they were added, so the purchase is applied before the shared
         // handler calls PlayerPrefs.Save.
         btn_buy.GetComponent<Button>().onClick.AddListener(ua);
@@ -484,7 +480,7 @@ public class MainMenu : MonoBehaviour
 
         Transform dialog = fullDialog.transform.GetChild(0);
 
-        Image wep = (Image)dialog.transform.Find("wep").GetComponent<Image>();
+        Image wep = dialog.transform.Find("wep").GetComponent<Image>();
         wep.sprite = Resources.Load<Sprite>("images/bullet_" + name);
         wep.SetNativeSize();
 
@@ -535,7 +531,7 @@ public class MainMenu : MonoBehaviour
 
         Transform dialog = fullDialog.transform.GetChild(0);
 
-        Image wep = (Image)dialog.transform.Find("wep").GetComponent<Image>();
+        Image wep = dialog.transform.Find("wep").GetComponent<Image>();
         wep.sprite = Resources.Load<Sprite>("images/bullet_" + name);
         wep.SetNativeSize();
 
@@ -577,7 +573,7 @@ public class MainMenu : MonoBehaviour
 
         Transform dialog = fullDialog.transform.GetChild(0);
 
-        Image wep = (Image)dialog.transform.Find("wep").GetComponent<Image>();
+        Image wep = dialog.transform.Find("wep").GetComponent<Image>();
         wep.sprite = Resources.Load<Sprite>("images/parachute_" + name);
         wep.SetNativeSize();
         wep.transform.localScale = new Vector3(0.15f, 0.15f, 1);
@@ -628,7 +624,7 @@ public class MainMenu : MonoBehaviour
 
         Transform dialog = fullDialog.transform.GetChild(0);
 
-        Image wep = (Image)dialog.transform.Find("wep").GetComponent<Image>();
+        Image wep = dialog.transform.Find("wep").GetComponent<Image>();
         wep.sprite = Resources.Load<Sprite>("images/parachute_" + name);
         wep.SetNativeSize();
         wep.transform.localScale = new Vector3(0.15f, 0.15f, 1);

@@ -95,7 +95,7 @@ public class Misc : MonoBehaviour
         {
             width = Mathf.RoundToInt(Screen.currentResolution.height / (float)Screen.currentResolution.width * 720f);
         }
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Screen.SetResolution(width, 720, true, 60);
 		Application.targetFrameRate = 60;
     }

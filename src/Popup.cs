@@ -13,7 +13,6 @@ public class Popup : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Vector3 size = GetComponent<SpriteRenderer>().bounds.size;
         // Saves the authored scale before shrinking to zero, so the popup starts hidden.
         normalScale = new Vector3(this.transform.localScale.x, this.transform.localScale.y, this.transform.localScale.z);
         this.transform.localScale = Vector3.zero;
