@@ -2,14 +2,12 @@ public class AdRewards
 {
     public enum CurrentAction
     {
-        /// <summary>
-        /// These are integer reward codes; money2x skips 2.
-        /// </summary>
         pending,
         finished,
         calceled,
         needToClaim,
     }
+    // These are integer reward codes; money2x skips 2.
     public static int revive = 0;
     public static int addMoney = 1;
     public static int money2x = 3;

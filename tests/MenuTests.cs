@@ -28,7 +28,6 @@ public class MenuTests : GameTest
         return n;
     }
 
-    // job 1
     [Fact]
     public void FirstStartSavesDefaultsAndShowsTheMenuWithMusic()
     {
@@ -50,7 +49,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 2
     [Fact]
     public void LevelMapOpensLevelsUpToProgressAndLoadsTheTappedOne()
     {
@@ -82,7 +80,6 @@ public class MenuTests : GameTest
         Assert.Equal("level2", SceneManager.GetActiveScene().name);
     }
 
-    // job 3
     [Fact]
     public void ProfileShowsCoinsBonusesWeaponsAndParachutes()
     {
@@ -113,7 +110,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 4
     [Fact]
     public void UpgradingABonusTakesThePriceAndReopensAtTheNextLevel()
     {
@@ -143,7 +139,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 5
     [Fact]
     public void BuyingAWeaponTakesThePriceAndEquipsIt()
     {
@@ -178,7 +173,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 6
     [Fact]
     public void BuyingAParachuteTakesThePriceEquipsItAndReopensOnItsPage()
     {
@@ -204,7 +198,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 7
     [Fact]
     public void ProfilePagesTurnWithTheirButtons()
     {
@@ -225,7 +218,6 @@ public class MenuTests : GameTest
         Assert.True(On(P + "btn_next"));
     }
 
-    // job 8
     [Fact]
     public void SettingsSlidersSaveAndApplyVolumesAndTheControlsSide()
     {
@@ -248,7 +240,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 9
     [Fact]
     public void ChosenLanguageIsSavedShownAndRestoredAtTheNextStart()
     {
@@ -282,7 +273,6 @@ public class MenuTests : GameTest
         finally { LocalizationManager.Language = "EN"; }
     }
 
-    // job 10
     [Fact]
     public void WatchingAnAdCountsFiftyCoinsUpOnScreen()
     {
@@ -305,7 +295,6 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.errors);
     }
 
-    // job 11
     [Fact]
     public void BackKeyClosesTheTopWindowThenToastsThenQuits()
     {
