@@ -170,7 +170,7 @@ public class Config
     }
     public static string getBonusAbility(string key, int lvl)
     {
-        string speed = "";
+        string ability = "";
 
         // Checks the previous level's cost, so a level becomes "Max" once it was bought from the
         // last priced level; for "jump" that is level 3 and above.
@@ -181,31 +181,31 @@ public class Config
 
         if (key.Equals("speed"))
         {
-            speed = (lvl * 0.01f).ToString();
+            ability = (lvl * 0.01f).ToString();
         }
         else if (key.Equals("health"))
         {
-            speed = lvl.ToString();
+            ability = lvl.ToString();
         }
         else if (key.Equals("money"))
         {
             // Money bonus in percent, e.g. lvl 5 gives 150.
-            speed = Mathf.Floor(100 + lvl * 10).ToString();
+            ability = Mathf.Floor(100 + lvl * 10).ToString();
         }
         else if (key.Equals("jump"))
         {
-            speed = jumpHeight[lvl].ToString();
+            ability = jumpHeight[lvl].ToString();
         }
         else if (key.Equals("bullet"))
         {
-            speed = lvl.ToString();
+            ability = lvl.ToString();
         }
         else if (key.Equals("detector"))
         {
-            speed = lvl == 0 ? 0 + "" : (lvl * 20).ToString();
+            ability = lvl == 0 ? 0 + "" : (lvl * 20).ToString();
         }
 
-        return speed + "";
+        return ability + "";
     }
 
     /// <summary>

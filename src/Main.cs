@@ -274,15 +274,15 @@ public static class TextExtensions
                 anim.SetTrigger("pop");
             }
             float p = (Time.time - runTime) / waitFor;
-            float dance = cvalue + (endValue - cvalue) * p;
+            float newValue = cvalue + (endValue - cvalue) * p;
 
             if (p >= 1)
             {
-                dance = endValue;
+                newValue = endValue;
                 text.text = fo[0] + endValue + fo[1];
             }
-            cvalue = (int)Mathf.Round(dance);
-            text.text = fo[0] + Mathf.Round(dance) + fo[1];
+            cvalue = (int)Mathf.Round(newValue);
+            text.text = fo[0] + Mathf.Round(newValue) + fo[1];
         }
         Debug.Log("kill w val of " + text.text);
         corr.kill();

@@ -666,10 +666,10 @@ public class MainMenu : MonoBehaviour
         float menuMatch = canv.GetComponent<CanvasScaler>().matchWidthOrHeight;
         canv.GetComponent<CanvasScaler>().matchWidthOrHeight = 1.0f;
 
-        int lutLvl = 1;
+        int lastLvl = 1;
         // With no progress saved, only level 1 is open.
         if (PlayerPrefs.HasKey("lvl"))
-            lutLvl = PlayerPrefs.GetInt("lvl");
+            lastLvl = PlayerPrefs.GetInt("lvl");
 
         GameObject prefab = Resources.Load<GameObject>("Prefabs/Levels");
         GameObject go = Instantiate(prefab, canv.transform, false);
@@ -698,7 +698,7 @@ public class MainMenu : MonoBehaviour
 			but.interactable = false;
             if (int.TryParse(lev_text, NumberStyles.Integer, NumberFormatInfo.InvariantInfo, out num))
             {
-                if (num <= lutLvl)
+                if (num <= lastLvl)
                 {
                     int calif = PlayerPrefs.GetInt("lvl_" + num);
                     foreach (Transform tr1 in lev.Find("stars").GetComponentInChildren<Transform>())
@@ -725,7 +725,7 @@ public class MainMenu : MonoBehaviour
 
                     // Only the highest unlocked level gets the arrow and becomes the scroll
                     // target.
-                    if (num == lutLvl)
+                    if (num == lastLvl)
                     {
                         createArrow(lev.gameObject);
 						currentLevel = lev.gameObject;

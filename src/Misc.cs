@@ -13,8 +13,8 @@ public class Misc : MonoBehaviour
 		float screen_width = scrollContainer.transform.parent.GetComponent<RectTransform>().rect.width;
 		float items_width = scrollContainer.GetComponent<RectTransform>().rect.width;
 
-		RectTransform debugTransform = go.GetComponent<RectTransform>();
-		float debug_item_width = debugTransform != null ? debugTransform.rect.width : 20;
+		RectTransform itemTransform = go.GetComponent<RectTransform>();
+		float item_width = itemTransform != null ? itemTransform.rect.width : 20;
 
 		float scrollX = 0;
 
@@ -34,7 +34,7 @@ public class Misc : MonoBehaviour
 		{
 			// Aims at the item's left edge with a 10-unit margin. For example, an item at x 500
 			// and 100 wide gives 500 - 50 - 10 = 440.
-			scrollX = go.localPosition.x - debug_item_width * 0.5f - 10;
+			scrollX = go.localPosition.x - item_width * 0.5f - 10;
 			// Targets within half a screen of the start snap fully to 0.
 			if (scrollX < screen_width * 0.5f)
 			{

@@ -74,8 +74,8 @@ public class Scroller : MonoBehaviour
 		screen_width = itemsContainer.transform.parent.GetComponent<RectTransform>().rect.width;
 		float items_width = itemsContainer.GetComponent<RectTransform>().rect.width;
 
-		RectTransform debugTransform = currentItem.GetComponent<RectTransform>();
-		float debug_item_width = debugTransform != null ? debugTransform.rect.width : 20;
+		RectTransform itemTransform = currentItem.GetComponent<RectTransform>();
+		float item_width = itemTransform != null ? itemTransform.rect.width : 20;
 
 		scrollX = 0;
 
@@ -96,7 +96,7 @@ public class Scroller : MonoBehaviour
 		{
 			// For example, an item at canvas x 500 and 100 wide gives 440. Anything under half the
 			// screen snaps to 0.
-			scrollX = Misc.getPositionInCanvas(currentItem.gameObject).x - debug_item_width * 0.5f - 10;
+			scrollX = Misc.getPositionInCanvas(currentItem.gameObject).x - item_width * 0.5f - 10;
 			if (scrollX < screen_width * 0.5f)
 			{
 				scrollX = 0;
